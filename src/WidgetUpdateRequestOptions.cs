@@ -6,7 +6,7 @@ namespace Microsoft.Windows.Widgets.Providers
     [WinRT.WindowsRuntimeHelperTypeAttribute(typeof(global::ABI.Microsoft.Windows.Widgets.Providers.WidgetUpdateRequestOptions))]
     [global::ABI.Microsoft.Windows.Widgets.Providers.WidgetUpdateRequestOptionsRcwFactory]
     [global::WinRT.ProjectedRuntimeClass(typeof(global::Microsoft.Windows.Widgets.Providers.IWidgetUpdateRequestOptions))]
-    [global::Windows.Foundation.Metadata.ContractVersion(typeof(global::Microsoft.Windows.Widgets.WidgetContract), 65536u)]
+    [global::Windows.Foundation.Metadata.ContractVersion(typeof(global::Microsoft.Windows.Widgets.Providers.WidgetContract), 65536u)]
     public sealed partial class WidgetUpdateRequestOptions: global::System.Runtime.InteropServices.ICustomQueryInterface, global::WinRT.IWinRTObject, global::System.Runtime.InteropServices.IDynamicInterfaceCastable, global::System.IEquatable<WidgetUpdateRequestOptions>
     {
         private readonly global::WinRT.IObjectReference _inner;
