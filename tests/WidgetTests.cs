@@ -98,4 +98,97 @@ public class WidgetTests
         Assert.Throws<InvalidCastException>(() => WidgetActionInvokedArgs.FromAbi(changed));
         MarshalInspectable<object>.DisposeAbi(changed);
     }
+
+    [Fact]
+    public void GetDefaultGivesTheOneManager()
+    {
+        var manager = WidgetManager.GetDefault();
+        IWidgetManager asInterface = WidgetManager.GetDefault();
+        Assert.NotSame(manager, asInterface);
+        Assert.True(manager == (WidgetManager)asInterface && manager.GetHashCode() == asInterface.GetHashCode());
+        string clock = Board.Pin("clock");
+        Assert.Contains(clock, asInterface.GetWidgetIds());
+    }
+
+    [Fact]
+    public void UpdateShowsTemplateAndDataOnTheBoard()
+    {
+        var manager = WidgetManager.GetDefault();
+        string weather = Board.Pin("weather"), clock = Board.Pin("clock");
+        var options = new WidgetUpdateRequestOptions(weather) { Template = "{\"type\":\"AdaptiveCard\"}", Data = "{\"temp\":21}" };
+        Assert.Equal(weather, options.WidgetId);
+        manager.UpdateWidget(options);
+        manager.UpdateWidget(new WidgetUpdateRequestOptions(clock) { Template = "{}", Data = "{\"time\":\"9:00\"}" });
+        manager.UpdateWidget(new WidgetUpdateRequestOptions(clock) { Data = "{\"time\":\"9:01\"}" });
+        Assert.Equal(("{\"type\":\"AdaptiveCard\"}", "{\"temp\":21}"), Board.Shown(weather));
+        Assert.Equal(("{}", "{\"time\":\"9:01\"}"), Board.Shown(clock));
+    }
+
+    [Fact]
+    public void GetWidgetIdsListsPinnedWidgetsInPinOrder()
+    {
+        var manager = WidgetManager.GetDefault();
+        foreach (var id in manager.GetWidgetIds())
+        {
+            manager.DeleteWidget(id);
+        }
+        Assert.Empty(manager.GetWidgetIds());
+        string weather = Board.Pin("weather"), clock = Board.Pin("clock");
+        Assert.Equal([weather, clock], manager.GetWidgetIds());
+    }
+
+    [Fact]
+    public void GetWidgetInfoMatchesGetWidgetInfos()
+    {
+        var manager = WidgetManager.GetDefault();
+        string weather = Board.Pin("weather"), clock = Board.Pin("clock");
+        var infos = manager.GetWidgetInfos();
+        int at = Array.IndexOf(manager.GetWidgetIds(), weather);
+        Assert.Equal(Array.IndexOf(manager.GetWidgetIds(), clock), at + 1);
+        var info = manager.GetWidgetInfo(weather);
+        Assert.True(info == infos[at] && info.GetHashCode() == infos[at].GetHashCode() && !ReferenceEquals(info, infos[at]));
+        Assert.True(manager.GetWidgetInfo(clock) == infos[at + 1] && info != infos[at + 1]);
+        Assert.Null(manager.GetWidgetInfo("no such widget"));
+    }
+
+    [Fact]
+    public void DeleteWidgetUnpinsIt()
+    {
+        var manager = WidgetManager.GetDefault();
+        string weather = Board.Pin("weather"), clock = Board.Pin("clock");
+        var info = manager.GetWidgetInfo(weather);
+        manager.DeleteWidget(weather);
+        Assert.DoesNotContain(weather, manager.GetWidgetIds());
+        Assert.Contains(clock, manager.GetWidgetIds());
+        Assert.DoesNotContain(info, manager.GetWidgetInfos());
+        Assert.Throws<ArgumentException>(() => manager.DeleteWidget(weather));
+        Assert.Throws<ArgumentException>(() => manager.UpdateWidget(new WidgetUpdateRequestOptions(weather) { Data = "{}" }));
+    }
+
+    [Fact]
+    public void ManagerOptionsAndInfoKeepNativeIdentity()
+    {
+        var manager = WidgetManager.GetDefault();
+        string weather = Board.Pin("weather");
+        var options = new WidgetUpdateRequestOptions(weather);
+        nint ptr = ((IWinRTObject)options).NativeObject.ThisPtr;
+        Assert.Same(options, WidgetUpdateRequestOptions.FromAbi(ptr));
+        Assert.True(options != new WidgetUpdateRequestOptions(weather) && options != null);
+        Assert.Equal(CustomQueryInterfaceResult.Handled, Query(options, Abi.IWidgetUpdateRequestOptionsMethods.IID, out nint ppv));
+        Assert.Equal(ptr, ppv);
+        MarshalInspectable<object>.DisposeAbi(ppv);
+        Assert.Equal(CustomQueryInterfaceResult.NotHandled, Query(options, WinRT.Interop.IID.IID_IInspectable, out _));
+        Assert.Equal(CustomQueryInterfaceResult.NotHandled, Query(options, Guid.NewGuid(), out _));
+        foreach (var (wrapper, iid) in new (object, Guid)[] { (manager, Abi.IWidgetManagerMethods.IID), (manager.GetWidgetInfo(weather), Abi.IWidgetInfoMethods.IID) })
+        {
+            Assert.Equal(CustomQueryInterfaceResult.Handled, Query(wrapper, iid, out ppv));
+            MarshalInspectable<object>.DisposeAbi(ppv);
+            Assert.Equal(CustomQueryInterfaceResult.Failed, Query(wrapper, WinRT.Interop.IID.IID_IInspectable, out _));
+            Assert.Equal(CustomQueryInterfaceResult.Failed, Query(wrapper, Guid.NewGuid(), out _));
+        }
+        Assert.Null(WidgetManager.FromAbi(0));
+        Assert.Null(WidgetInfo.FromAbi(0));
+        Assert.Null(WidgetUpdateRequestOptions.FromAbi(0));
+        Assert.Throws<InvalidCastException>(() => WidgetManager.FromAbi(ptr));
+    }
 }
