@@ -10,9 +10,9 @@ using System.Runtime.InteropServices;
 namespace WinRT
 {
     [AttributeUsage(AttributeTargets.Class | AttributeTargets.Interface)]
-    public sealed class WindowsRuntimeTypeAttribute(string contract) : Attribute
+    public sealed class WindowsRuntimeTypeAttribute(string sourceMetadata) : Attribute
     {
-        public string Contract { get; } = contract;
+        public string SourceMetadata { get; } = sourceMetadata;
     }
 
     [AttributeUsage(AttributeTargets.Class | AttributeTargets.Interface)]
