@@ -358,9 +358,10 @@ namespace WidgetHost
         [UnmanagedCallersOnly]
         private static int DeleteWidget(nint self, nint widgetId) => Call(() =>
         {
-            var widget = Host.Find(MarshalString.FromAbi(widgetId));
+            Widget widget;
             lock (Host.Widgets)
             {
+                widget = Host.Find(MarshalString.FromAbi(widgetId));
                 Host.Widgets.Remove(widget);
             }
             widget.Context.Release();
