@@ -98,11 +98,11 @@ namespace Microsoft.Windows.Widgets.Providers {
             // ppv must be assigned on every path. It stays zero on both failure returns.
             ppv = default;
             bool isOverridableInterface = IsOverridableInterface(iid);
-            // IInspectable is refused outright with Failed, so this forwarding path never hands it
-            // out.
+            // IInspectable is left to the runtime with NotHandled, so this forwarding path never
+            // hands it out.
             if (global::WinRT.Interop.IID.IID_IInspectable == iid)
             {
-                return global::System.Runtime.InteropServices.CustomQueryInterfaceResult.Failed;
+                return global::System.Runtime.InteropServices.CustomQueryInterfaceResult.NotHandled;
             }
             else if (((global::WinRT.IWinRTObject)this).NativeObject.TryAs(iid, out ppv) >= 0)
             {
@@ -191,7 +191,7 @@ namespace Microsoft.Windows.Widgets.Providers {
             bool isOverridableInterface = IsOverridableInterface(iid);
             if (global::WinRT.Interop.IID.IID_IInspectable == iid)
             {
-                return global::System.Runtime.InteropServices.CustomQueryInterfaceResult.Failed;
+                return global::System.Runtime.InteropServices.CustomQueryInterfaceResult.NotHandled;
             }
             else if (((global::WinRT.IWinRTObject)this).NativeObject.TryAs(iid, out ppv) >= 0)
             {
@@ -268,7 +268,7 @@ namespace Microsoft.Windows.Widgets.Providers {
             bool isOverridableInterface = IsOverridableInterface(iid);
             if (global::WinRT.Interop.IID.IID_IInspectable == iid)
             {
-                return global::System.Runtime.InteropServices.CustomQueryInterfaceResult.Failed;
+                return global::System.Runtime.InteropServices.CustomQueryInterfaceResult.NotHandled;
             }
             else if (((global::WinRT.IWinRTObject)this).NativeObject.TryAs(iid, out ppv) >= 0)
             {
@@ -342,7 +342,7 @@ namespace Microsoft.Windows.Widgets.Providers {
             bool isOverridableInterface = IsOverridableInterface(iid);
             if (global::WinRT.Interop.IID.IID_IInspectable == iid)
             {
-                return global::System.Runtime.InteropServices.CustomQueryInterfaceResult.Failed;
+                return global::System.Runtime.InteropServices.CustomQueryInterfaceResult.NotHandled;
             }
             else if (((global::WinRT.IWinRTObject)this).NativeObject.TryAs(iid, out ppv) >= 0)
             {
@@ -454,10 +454,10 @@ namespace Microsoft.Windows.Widgets.Providers {
         {
             ppv = default;
             bool isOverridableInterface = IsOverridableInterface(iid);
-            // IInspectable is refused, as in the other wrappers.
+            // IInspectable is left to the runtime, as in the other wrappers.
             if (global::WinRT.Interop.IID.IID_IInspectable == iid)
             {
-                return global::System.Runtime.InteropServices.CustomQueryInterfaceResult.Failed;
+                return global::System.Runtime.InteropServices.CustomQueryInterfaceResult.NotHandled;
             }
             else if (((global::WinRT.IWinRTObject)this).NativeObject.TryAs(iid, out ppv) >= 0)
             {

@@ -83,7 +83,7 @@ public class WidgetTests
             Assert.Equal(CustomQueryInterfaceResult.Handled, Query(wrapper, iid, out nint ppv));
             Assert.Equal(((IWinRTObject)wrapper).NativeObject.ThisPtr, ppv);
             MarshalInspectable<object>.DisposeAbi(ppv);
-            Assert.Equal(CustomQueryInterfaceResult.Failed, Query(wrapper, WinRT.Interop.IID.IID_IInspectable, out ppv));
+            Assert.Equal(CustomQueryInterfaceResult.NotHandled, Query(wrapper, WinRT.Interop.IID.IID_IInspectable, out ppv));
             Assert.Equal((CustomQueryInterfaceResult.Failed, 0), (Query(wrapper, unknown, out ppv), ppv));
         }
     }
@@ -183,7 +183,7 @@ public class WidgetTests
         {
             Assert.Equal(CustomQueryInterfaceResult.Handled, Query(wrapper, iid, out ppv));
             MarshalInspectable<object>.DisposeAbi(ppv);
-            Assert.Equal(CustomQueryInterfaceResult.Failed, Query(wrapper, WinRT.Interop.IID.IID_IInspectable, out _));
+            Assert.Equal(CustomQueryInterfaceResult.NotHandled, Query(wrapper, WinRT.Interop.IID.IID_IInspectable, out _));
             Assert.Equal(CustomQueryInterfaceResult.Failed, Query(wrapper, Guid.NewGuid(), out _));
         }
         Assert.Null(WidgetManager.FromAbi(0));
