@@ -8,20 +8,7 @@ using Xunit;
 
 public class WidgetTests
 {
-    // Wraps a pointer that the board hands over, then releases the board's reference.
-    private static T Take<T>(nint ptr, Func<nint, T> fromAbi)
-    {
-        try
-        {
-            return fromAbi(ptr);
-        }
-        finally
-        {
-            MarshalInspectable<object>.DisposeAbi(ptr);
-        }
-    }
-
-    private static WidgetActionInvokedArgs Invoke(string widgetId, string verb) => Take(Board.InvokeAction(widgetId, verb), WidgetActionInvokedArgs.FromAbi);
+    private static WidgetActionInvokedArgs Invoke(string widgetId, string verb) => Abi.Vtable.TakeObject(Board.InvokeAction(widgetId, verb), WidgetActionInvokedArgs.FromAbi);
 
     private static CustomQueryInterfaceResult Query(object wrapper, Guid iid, out nint ppv) => ((ICustomQueryInterface)wrapper).GetInterface(ref iid, out ppv);
 
@@ -39,7 +26,7 @@ public class WidgetTests
     public void ContextChangeReadsWidgetContext()
     {
         string clock = Board.Pin("clock");
-        var changed = Take(Board.ChangeContext(clock), WidgetContextChangedArgs.FromAbi);
+        var changed = Abi.Vtable.TakeObject(Board.ChangeContext(clock), WidgetContextChangedArgs.FromAbi);
         Assert.Equal(clock, changed.WidgetContext.Id);
     }
 
@@ -59,17 +46,17 @@ public class WidgetTests
         string weather = Board.Pin("weather"), clock = Board.Pin("clock");
         nint ptr = Board.InvokeAction(weather, "open");
         var args = WidgetActionInvokedArgs.FromAbi(ptr);
-        var again = Take(ptr, WidgetActionInvokedArgs.FromAbi);
+        var again = Abi.Vtable.TakeObject(ptr, WidgetActionInvokedArgs.FromAbi);
         Assert.NotSame(args, again);
         Assert.True(args == again && args.Equals((object)again) && args.GetHashCode() == again.GetHashCode());
         Assert.False(args != again || args == null || null != (WidgetActionInvokedArgs)null);
 
         var context = args.WidgetContext;
-        var changed = Take(Board.ChangeContext(weather), WidgetContextChangedArgs.FromAbi);
+        var changed = Abi.Vtable.TakeObject(Board.ChangeContext(weather), WidgetContextChangedArgs.FromAbi);
         Assert.NotSame(context, changed.WidgetContext);
         Assert.True(context == changed.WidgetContext && context.GetHashCode() == changed.WidgetContext.GetHashCode());
         Assert.True(context != Invoke(clock, "open").WidgetContext && !context.Equals(null));
-        Assert.True(changed != Take(Board.ChangeContext(weather), WidgetContextChangedArgs.FromAbi));
+        Assert.True(changed != Abi.Vtable.TakeObject(Board.ChangeContext(weather), WidgetContextChangedArgs.FromAbi));
     }
 
     [Fact]
