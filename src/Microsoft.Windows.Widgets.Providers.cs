@@ -87,8 +87,7 @@ namespace Microsoft.Windows.Widgets.Providers {
         /// by reference, because == compares the native pointers.
         /// </summary>
         public global::Microsoft.Windows.Widgets.Providers.WidgetContext WidgetContext => global::ABI.Microsoft.Windows.Widgets.Providers.IWidgetActionInvokedArgsMethods.get_WidgetContext(_objRef_global__Microsoft_Windows_Widgets_Providers_IWidgetActionInvokedArgs);
-        private bool IsOverridableInterface(Guid iid) => false || 
-            false;
+        private bool IsOverridableInterface(Guid iid) => false;
         /// <summary>
         /// Answers native interface queries made against this managed wrapper by forwarding them to
         /// the wrapped native object.
@@ -97,7 +96,7 @@ namespace Microsoft.Windows.Widgets.Providers {
         {
             // ppv must be assigned on every path. It stays zero on both failure returns.
             ppv = default;
-            bool isOverridableInterface = IsOverridableInterface(iid);
+            IsOverridableInterface(iid);
             // IInspectable is left to the runtime with NotHandled, so this forwarding path never
             // hands it out.
             if (global::WinRT.Interop.IID.IID_IInspectable == iid)
@@ -183,12 +182,11 @@ namespace Microsoft.Windows.Widgets.Providers {
         /// Instance identifier. This is the kind of value GetWidgetInfo and DeleteWidget take.
         /// </summary>
         public string Id => global::ABI.Microsoft.Windows.Widgets.Providers.IWidgetContextMethods.get_Id(_objRef_global__Microsoft_Windows_Widgets_Providers_IWidgetContext);
-        private bool IsOverridableInterface(Guid iid) => false || 
-            false;
+        private bool IsOverridableInterface(Guid iid) => false;
         global::System.Runtime.InteropServices.CustomQueryInterfaceResult global::System.Runtime.InteropServices.ICustomQueryInterface.GetInterface(ref Guid iid, out nint ppv)
         {
             ppv = default;
-            bool isOverridableInterface = IsOverridableInterface(iid);
+            IsOverridableInterface(iid);
             if (global::WinRT.Interop.IID.IID_IInspectable == iid)
             {
                 return global::System.Runtime.InteropServices.CustomQueryInterfaceResult.NotHandled;
@@ -260,12 +258,11 @@ namespace Microsoft.Windows.Widgets.Providers {
         /// Fetched from the native object on each read.
         /// </summary>
         public global::Microsoft.Windows.Widgets.Providers.WidgetContext WidgetContext => global::ABI.Microsoft.Windows.Widgets.Providers.IWidgetContextChangedArgsMethods.get_WidgetContext(_objRef_global__Microsoft_Windows_Widgets_Providers_IWidgetContextChangedArgs);
-        private bool IsOverridableInterface(Guid iid) => false || 
-            false;
+        private bool IsOverridableInterface(Guid iid) => false;
         global::System.Runtime.InteropServices.CustomQueryInterfaceResult global::System.Runtime.InteropServices.ICustomQueryInterface.GetInterface(ref Guid iid, out nint ppv)
         {
             ppv = default;
-            bool isOverridableInterface = IsOverridableInterface(iid);
+            IsOverridableInterface(iid);
             if (global::WinRT.Interop.IID.IID_IInspectable == iid)
             {
                 return global::System.Runtime.InteropServices.CustomQueryInterfaceResult.NotHandled;
@@ -334,12 +331,11 @@ namespace Microsoft.Windows.Widgets.Providers {
             return _additionalTypeData;
         }
         global::System.Collections.Concurrent.ConcurrentDictionary<global::System.RuntimeTypeHandle, object> global::WinRT.IWinRTObject.AdditionalTypeData => _additionalTypeData ?? MakeAdditionalTypeData();
-        private bool IsOverridableInterface(Guid iid) => false || 
-            false;
+        private bool IsOverridableInterface(Guid iid) => false;
         global::System.Runtime.InteropServices.CustomQueryInterfaceResult global::System.Runtime.InteropServices.ICustomQueryInterface.GetInterface(ref Guid iid, out nint ppv)
         {
             ppv = default;
-            bool isOverridableInterface = IsOverridableInterface(iid);
+            IsOverridableInterface(iid);
             if (global::WinRT.Interop.IID.IID_IInspectable == iid)
             {
                 return global::System.Runtime.InteropServices.CustomQueryInterfaceResult.NotHandled;
@@ -389,7 +385,7 @@ namespace Microsoft.Windows.Widgets.Providers {
         /// </summary>
         private static global::WinRT.IObjectReference _objRef_global__Microsoft_Windows_Widgets_Providers_IWidgetManagerStatics => 
             (___objRef_global__Microsoft_Windows_Widgets_Providers_IWidgetManagerStatics is { } objRef && objRef.IsInCurrentContext) ? 
-                objRef : @___objRef_global__Microsoft_Windows_Widgets_Providers_IWidgetManagerStatics = global::WinRT.ActivationFactory.Get("Microsoft.Windows.Widgets.Providers.WidgetManager", global::ABI.Microsoft.Windows.Widgets.Providers.IWidgetManagerStaticsMethods.IID);
+                objRef : ___objRef_global__Microsoft_Windows_Widgets_Providers_IWidgetManagerStatics = global::WinRT.ActivationFactory.Get("Microsoft.Windows.Widgets.Providers.WidgetManager", global::ABI.Microsoft.Windows.Widgets.Providers.IWidgetManagerStaticsMethods.IID);
         /// <summary>
         /// Every call goes through the static factory above, so calls from a different context
         /// fetch their own factory first.
@@ -448,12 +444,11 @@ namespace Microsoft.Windows.Widgets.Providers {
         /// Takes an instance Id. What happens for an unknown Id is decided by the native side.
         /// </summary>
         public void DeleteWidget(string widgetId) => global::ABI.Microsoft.Windows.Widgets.Providers.IWidgetManagerMethods.DeleteWidget(_objRef_global__Microsoft_Windows_Widgets_Providers_IWidgetManager, widgetId);
-        private bool IsOverridableInterface(Guid iid) => false || 
-            false;
+        private bool IsOverridableInterface(Guid iid) => false;
         global::System.Runtime.InteropServices.CustomQueryInterfaceResult global::System.Runtime.InteropServices.ICustomQueryInterface.GetInterface(ref Guid iid, out nint ppv)
         {
             ppv = default;
-            bool isOverridableInterface = IsOverridableInterface(iid);
+            IsOverridableInterface(iid);
             // IInspectable is left to the runtime, as in the other wrappers.
             if (global::WinRT.Interop.IID.IID_IInspectable == iid)
             {
