@@ -61,7 +61,7 @@ namespace Microsoft.Windows.Widgets.Providers
                 return null;
             }
 
-            return (global::Microsoft.Windows.Widgets.Providers.WidgetUpdateRequestOptions)global::WinRT.MarshalInspectable<Microsoft.Windows.Widgets.Providers.WidgetUpdateRequestOptions>.FromAbi(thisPtr);
+            return global::WinRT.MarshalInspectable<Microsoft.Windows.Widgets.Providers.WidgetUpdateRequestOptions>.FromAbi(thisPtr);
         }
 
         /// <summary>
@@ -134,7 +134,7 @@ namespace Microsoft.Windows.Widgets.Providers
         private bool IsOverridableInterface(System.Guid guid) => false;
 
 
-        unsafe global::System.Runtime.InteropServices.CustomQueryInterfaceResult global::System.Runtime.InteropServices.ICustomQueryInterface.GetInterface(ref global::System.Guid iid, out nint ppv)
+        global::System.Runtime.InteropServices.CustomQueryInterfaceResult global::System.Runtime.InteropServices.ICustomQueryInterface.GetInterface(ref global::System.Guid iid, out nint ppv)
         {
             ppv = default;
             IsOverridableInterface(iid);
