@@ -1,4 +1,4 @@
-// Plays the board's part through the host stand-in (WidgetHost.Board) and uses each job of the
+// Plays the board's part through the host stand-in (WidgetHost.Board) and uses each member of the
 // projection once, as a widget provider app would.
 using System;
 using System.Linq;
